@@ -47,6 +47,8 @@ class Player
             truckBody.tag = "Player";
             cab = (Collider)truckBody.AddComponent(typeof(Collider));
             AddScript(typeof(myTruck), "truck");
+            for (int bay = 1; bay <= 4; bay++)
+                ((stageTrigger)AddScript(typeof(stageTrigger), "parking" + bay)).bay = bay;
             AddScript(typeof(levelComplete), "parkingSpot");
             Object("myPlane");
         }

@@ -43,4 +43,16 @@ public class PlayerTests
         Assert.Equal("50", Value(output, "kph"));
         Assert.Equal("31", Value(output, "mph"));
     }
+
+    [Fact]
+    public void EnteringTheCurrentBayShowsTheNextAndRaisesAWall()
+    {
+        string output = Play("click level1_ButtonMethod", "enter parking1", "wait 0.1", "show", "exit", "enter parking1", "wait 0.1", "show");
+        Assert.Contains("parking2", Shown(output));
+        Assert.DoesNotContain("parking3", Shown(output));
+        Assert.Equal(new[] { "parkingWall1" }, Shown(output).Where(name => name.StartsWith("parkingWall")));
+
+        output = Play("click level1_ButtonMethod", "enter parking1", "wait 0.1", "enter parking2", "wait 0.1", "enter parking3", "wait 0.1", "enter parking4", "wait 0.1", "show");
+        Assert.Equal(8, Shown(output).Count(name => name.StartsWith("parking") && name != "parkingSpot"));
+    }
 }

@@ -36,7 +36,7 @@ class Player
         cab = null;
         inside = null;
         Application.loadedLevel = index;
-        Console.WriteLine("scene " + index);
+        Console.WriteLine("loaded scene " + index);
         if (index == 0)
             AddScript(typeof(mainMenuController), "mainMenu");
         else
@@ -208,7 +208,8 @@ class Player
 
     void Show()
     {
-        Console.WriteLine("scene " + Application.loadedLevel + ", time scale " + Time.timeScale.ToString(CultureInfo.InvariantCulture));
+        Console.WriteLine("scene: " + Application.loadedLevel);
+        Console.WriteLine("time scale: " + Time.timeScale.ToString(CultureInfo.InvariantCulture));
         Console.WriteLine("shown: " + string.Join(" ", objects.Where(o => o.activeSelf).Select(o => o.name)));
         foreach (var go in objects)
             foreach (var component in go.components)
@@ -218,7 +219,8 @@ class Player
                 if (component is Image image)
                     Console.WriteLine(go.name + ": fill " + image.fillAmount.ToString(CultureInfo.InvariantCulture) + (image.enabled ? ", shown" : ", hidden"));
             }
-        Console.WriteLine("prefs: credit " + PlayerPrefs.GetInt("credit") + ", mode " + PlayerPrefs.GetString("mode") + ", sound " + PlayerPrefs.GetInt("sound")
-            + string.Concat(Modes.Select(mode => ", levelComplete_" + mode + " " + PlayerPrefs.GetInt("levelComplete_" + mode))));
+        foreach (var key in new[] { "credit", "sound" }.Concat(Modes.Select(mode => "levelComplete_" + mode)))
+            Console.WriteLine(key + ": " + PlayerPrefs.GetInt(key));
+        Console.WriteLine("mode: " + PlayerPrefs.GetString("mode"));
     }
 }

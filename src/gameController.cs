@@ -203,19 +203,22 @@ public class gameController : MonoBehaviour {
 	}
 	public void nextButtonMethod()
 	{
-		// Later checks override earlier ones; finishing scene 5 stores 6, which passes the oil
-		// threshold.
-		if(PlayerPrefs.GetInt("levelComplete_oil") > 5)
+		// Only leaving a mode's last level (5, 10 or 15) switches the mode; finishing scene 5
+		// stores 6, which passes the oil threshold.
+		if(Application.loadedLevel == 5 && PlayerPrefs.GetInt("levelComplete_oil") > 5)
 			PlayerPrefs.SetString("mode", "container");
-		if(PlayerPrefs.GetInt("levelComplete_container") > 10)
+		if(Application.loadedLevel == 10 && PlayerPrefs.GetInt("levelComplete_container") > 10)
 			PlayerPrefs.SetString("mode", "garbage");
-		if(PlayerPrefs.GetInt("levelComplete_garbage") > 15)
+		if(Application.loadedLevel == 15 && PlayerPrefs.GetInt("levelComplete_garbage") > 15)
 			PlayerPrefs.SetString("mode", "wood");
 		
 		Application.LoadLevel(Application.loadedLevel + 1);
 		PlayerPrefs.Save();
 	}
 	public void gameOver(){
+		// A timeout fails the level too: Escape and level complete are ignored from here on.
+		mCar.isGameOver = true;
+		firstTimeAd = false;
 		levelFailedDg.SetActive(true);
 		controlss.SetActive(false);
 		pauseBtn.SetActive(false);

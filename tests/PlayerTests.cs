@@ -216,6 +216,10 @@ public class PlayerTests
         var show = Play(ToLevel1, Park, "click nextButtonMethod", "show")[1];
         Assert.Equal("2", Value(show, "scene"));
         Assert.Equal("oil", Value(show, "mode"));
+
+        show = Play("click oilButtonMethod", "click level5_ButtonMethod", Park, "click homeButtonMethod",
+            "click level2_ButtonMethod", Park, "click nextButtonMethod", "show")[1];
+        Assert.Equal("oil", Value(show, "mode"));
     }
 
     [Fact]

@@ -29,8 +29,7 @@ public class mainMenuController : MonoBehaviour {
         PlayerPrefs.GetString("mode");
         isLevelDgActive = false;
         isModeDgActive = false;
-        // -1 is SleepTimeout.NeverSleep, which keeps the screen on.
-        Screen.sleepTimeout = -1;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         PlayerPrefs.GetInt("levelComplete_oil");
         PlayerPrefs.GetInt("levelComplete_container");
         PlayerPrefs.GetInt("sound");

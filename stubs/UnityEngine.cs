@@ -138,6 +138,11 @@ namespace UnityEngine
     {
         public static int sleepTimeout;
     }
+
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+    }
 }
 
 namespace UnityEngine.UI

@@ -18,7 +18,7 @@ public class levelComplete : MonoBehaviour {
     /// </summary>
     void OnTriggerStay (Collider other){
         if (other.gameObject.name == "truck_body" && ((CarMain.my_speedKph <= 1)))
-			stayTimer -= 1 * Time.deltaTime;
+			stayTimer -= Time.deltaTime;
 		if (!( (stayTimer > 0)))
 			isLevelComplete = true;
 	}

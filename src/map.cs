@@ -6,7 +6,7 @@ public class map : MonoBehaviour {
 	void  Start (){
 		MapPanel.SetActive(true);
 		// The map shows for four seconds on load, or until Escape.
-		Invoke("dsable",1 * 4);
+		Invoke("dsable",4);
 	}
 	// Update is called once per frame
 	void  Update (){

@@ -88,7 +88,7 @@ public class gameController : MonoBehaviour {
 		progressBar.fillAmount  = progressBar_value * 0.1f;
 		if (!(progressBar_value > 9.9f) && !(progressBar_value < 0.01f))
 		{
-			percentage.text  = (((int)(progressBar_value * 10)) + " %");
+			percentage.text  = (int)(progressBar_value * 10) + " %";
 			progressBar.enabled  = true;
 			bg_progressbar.SetActive(true);
 		}
@@ -116,7 +116,7 @@ public class gameController : MonoBehaviour {
 		}
 		if (levelComplete.isLevelComplete == true && firstTimeAd == true) {
 			print ("level complete here...");
-			savedTime.text  = ((timer) + string.Empty);
+			savedTime.text  = timer + string.Empty;
 			levelComDg.SetActive(true);
 			controlss.SetActive(false);
 			pauseBtn.SetActive(false);
@@ -127,7 +127,7 @@ public class gameController : MonoBehaviour {
 			{
 				// The key stores completed scene + 1, and an unset key reads 0. Scene 3 the first
 				// time pays 100 and stores 4; a replay shows Already Given.
-				if((((PlayerPrefs.GetInt("levelComplete_oil") - 1) < Application.loadedLevel )))
+				if(PlayerPrefs.GetInt("levelComplete_oil") - 1 < Application.loadedLevel)
 				{
 					PlayerPrefs.SetInt("levelComplete_oil", Application.loadedLevel +1);
 					PlayerPrefs.SetInt("credit",PlayerPrefs.GetInt("credit") + 100);
@@ -138,7 +138,7 @@ public class gameController : MonoBehaviour {
 			}
 			if(PlayerPrefs.GetString("mode") == "container")
 			{
-				if((((PlayerPrefs.GetInt("levelComplete_container") - 1) < Application.loadedLevel )))
+				if(PlayerPrefs.GetInt("levelComplete_container") - 1 < Application.loadedLevel)
 				{
 					PlayerPrefs.SetInt("levelComplete_container", Application.loadedLevel +1);
 					PlayerPrefs.SetInt("credit",PlayerPrefs.GetInt("credit") + 100);
@@ -149,7 +149,7 @@ public class gameController : MonoBehaviour {
 			}
 			if(PlayerPrefs.GetString("mode") == "garbage")
 			{
-				if((((PlayerPrefs.GetInt("levelComplete_garbage") - 1) < Application.loadedLevel )))
+				if(PlayerPrefs.GetInt("levelComplete_garbage") - 1 < Application.loadedLevel)
 				{
 					PlayerPrefs.SetInt("levelComplete_garbage", Application.loadedLevel +1);
 					PlayerPrefs.SetInt("credit",PlayerPrefs.GetInt("credit") + 100);
@@ -160,7 +160,7 @@ public class gameController : MonoBehaviour {
 			}
 			if(PlayerPrefs.GetString("mode") == "wood")
 			{
-				if((((PlayerPrefs.GetInt("levelComplete_wood") - 1) < Application.loadedLevel )))
+				if(PlayerPrefs.GetInt("levelComplete_wood") - 1 < Application.loadedLevel)
 				{
 					PlayerPrefs.SetInt("levelComplete_wood", Application.loadedLevel +1);
 					PlayerPrefs.SetInt("credit",PlayerPrefs.GetInt("credit") + 100);

@@ -17,9 +17,9 @@ public class levelComplete : MonoBehaviour {
     /// Ten seconds inside at 1 kph or less completes the level.
     /// </summary>
     void OnTriggerStay (Collider other){
-        if (other.gameObject.name == "truck_body" && ((CarMain.my_speedKph <= 1)))
+        if (other.gameObject.name == "truck_body" && CarMain.my_speedKph <= 1)
 			stayTimer -= Time.deltaTime;
-		if (!( (stayTimer > 0)))
+		if (!(stayTimer > 0))
 			isLevelComplete = true;
 	}
     void OnTriggerExit (Collider other){

@@ -116,7 +116,7 @@ public class mainMenuController : MonoBehaviour {
         // prompt.
         if (Input.GetKeyDown(KeyCode.Escape)) 
 		{
-			if ((((isLevelDgActive == true                        || isModeDgActive == true) || isHelpActive == true) || isAdDg == true))
+			if (isLevelDgActive == true || isModeDgActive == true || isHelpActive == true || isAdDg == true)
 				backButtonMethod ();
 			else{
 				isQuit = !isQuit;

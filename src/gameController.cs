@@ -48,7 +48,6 @@ public class gameController : MonoBehaviour {
 		if (mCar.isGameOver && firstTimeAd == true) {
 			print ("game is over... ");
 			gameOver ();
-			firstTimeAd = false;
 		}
 		kph.text  = string.Empty + CarMain.my_speedKph;
 		// km/h to mph, truncated: 50 kph shows 31.
